@@ -136,7 +136,6 @@ public class Quiz : MonoBehaviour
         AvatarManager avatar = actualAssistant.GetComponent<AvatarManager>();
 
         correctAnswerIndex = currentQuestion.GetCorrectAnswerIndex;
-        string correctAnswer = currentQuestion.GetAnswers(correctAnswerIndex);
 
         // If the selected answer is correct
         if (index == currentQuestion.GetCorrectAnswerIndex)
